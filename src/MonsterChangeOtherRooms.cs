@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class MonsterChangeOtherRooms : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
