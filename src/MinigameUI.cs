@@ -87,9 +87,9 @@ public class MinigameUI : MonoBehaviour
                         PlayerManager.Instance.Repair.AddRepair(1.5f);
                         threshVisible = false;
                         Invoke("ShowThreshold", 0.25f);
-                        Recalibrate();
                         // Each hit shrinks the zone to 75%, for example 135 → 101.25 → 75.9.
                         m_Threshold *= 0.75f;
+                        Recalibrate();
                         Pulse();
                     }
                 }
