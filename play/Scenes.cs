@@ -154,8 +154,8 @@ public static partial class Game
         Add<LevelRoomsManager>(Make("Rooms"), "m_rooms", p_rooms);
         Add<RepairManager>(Make("Repairs"), "m_repairObjects", p_goals);
         Add<MonsterManager>(Make("Monster events"), "m_onComplete", p_onComplete, "m_onHalfComplete", p_onHalfComplete, "m_monsterTimers", p_timers);
-        Add<TriggerSounds>(Box(Make("Growl spot", 10, 4), 0.5f, true, "Untagged", 2));
-        Add<MonsterWalk>(p_monster, "m_speed", 2.5f, "m_spriteRenderer", Art(Box(p_monster, 0.8f, true, "Monster"), "monster"));
+        Add<TriggerSounds>(Box(Make("Growl spot", width - 10, 4), 0.5f, true, "Untagged", 2));
+        Add<MonsterWalk>(p_monster, "m_speed", 2f, "m_spriteRenderer", Art(Box(p_monster, 0.8f, true, "Monster"), "monster"));
         p_monster.SetActive(false);
 
         GameObject player = Box(Make("Player", 1.5f, 4), 0.6f, false, "Player");

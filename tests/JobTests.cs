@@ -191,7 +191,7 @@ public class JobTests : Play
         for (int round = 1; round <= 2; round++)
         {
             Load(3);
-            Teleport(26, 7);
+            Teleport(27, 7);
             Get<MonsterBlackout>("Monster released").Trigger();
             Do("wait 20");
             Assert.True(Get<SpriteRenderer>("Monster").flipX);
@@ -230,7 +230,7 @@ public class JobTests : Play
     public void TheGrowlPlaysOnlyAfterThreeGoals()
     {
         Load(3);
-        Teleport(9);
+        Teleport(19);
         Do("right 20");
         Assert.Equal(0, Saw("sound Growl started"));
         for (int i = 0; i < 4; i++)

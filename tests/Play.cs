@@ -28,6 +28,7 @@ public abstract class Play
     }
 
     protected int Saw(string p_text) => m_log.Count(l => l.EndsWith("] " + p_text));
+    protected int Errors => m_log.Count(l => l.StartsWith("error"));
     protected static int Scene => SceneManager.GetActiveScene().buildIndex;
     protected static GameObject Named(string p_name) => Engine.Objects.First(o => o.name == p_name);
     protected static T Get<T>(string p_name) => Named(p_name).GetComponent<T>();
@@ -71,6 +72,7 @@ public abstract class Play
     {
         for (int i = 0; i < p_frames; i++)
         {
+            Do("wait");
             RectTransform zone = (RectTransform)Named("Minigame zone").transform;
             float x = ((RectTransform)Named("Minigame indicator").transform).anchoredPosition.x;
             bool inside = x > zone.anchoredPosition.x + 4 && x < zone.anchoredPosition.x + zone.sizeDelta.x - 4;
@@ -80,7 +82,6 @@ public abstract class Play
                 Do("interact");
                 return true;
             }
-            Do("wait");
         }
         return false;
     }
