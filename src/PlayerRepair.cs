@@ -185,6 +185,10 @@ public class PlayerRepair : MonoBehaviour {
 
     public void Interupt ( ) {
         m_shouldInterupt = true;
+        // RepairCoroutine no longer reads m_shouldInterupt, so a running repair is interrupted here.
+        if ( m_isRepairing ) {
+            m_activeRepair.Interupt( );
+        }
         MinigameUI.Instance.Interupt();
     }
 }

@@ -165,6 +165,7 @@ public class RuleTests : Play
         Assert.True(Movement.CanMove);
         Assert.Equal(4, RepairManager.Instance.GetCurrentGoalCount());
         Assert.False(Get<RepairObject>("Breaker").IsRepaired());
+        Assert.Null(GameObject.Find("Breaker progress"));
         Get<MonsterBlackout>("Monster released").Trigger();
         Assert.False(MonsterManager.Instance.IsBlackout);
         Assert.True(Get<AudioSource>("Evil music").isPlaying);
