@@ -79,7 +79,7 @@ public static partial class Game
     /// </summary>
     static void Click(string p_name)
     {
-        if (!s_buttons.TryGetValue(p_name, out (GameObject button, Action onClick) entry) || !entry.button.activeInHierarchy)
+        if (!s_buttons.TryGetValue(p_name, out (GameObject button, Action onClick) entry) || entry.button == null || !entry.button.activeInHierarchy)
         {
             Console.WriteLine("no button " + p_name);
             return;

@@ -66,7 +66,6 @@ public static partial class Game
 
     static void MainMenu()
     {
-        s_buttons.Clear();
         GameObject menu = Make("Main menu");
         LoadLevel load = Add<LoadLevel>(menu);
         Button("Start", menu, () => load.LoadByIndex(1));
@@ -75,7 +74,6 @@ public static partial class Game
 
     static void JobBoard()
     {
-        s_buttons.Clear();
         GameObject board = Make("Job board");
         LevelSelect select = null;
         GameObject[] offers = { Button("Job1", board, () => select.SelectLevel(0)), Button("Job2", board, () => select.SelectLevel(1)) };

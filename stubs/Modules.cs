@@ -168,15 +168,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
-        public void Play()
-        {
-            isPlaying = true;
-            Engine.Say(gameObject, "effect " + name + " played");
-        }
-
-        public void Stop() => isPlaying = false;
+        public void Play() => Engine.Say(gameObject, "effect " + name + " played");
+        public void Stop() { }
     }
 
     public class Animator : Behaviour
@@ -227,8 +220,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
-        Vector2 Center => (Vector2)transform.position + offset;
+        Vector2 Center => transform.position;
 
         internal override bool Overlaps(Collider2D p_other)
         {

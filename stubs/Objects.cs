@@ -62,7 +62,6 @@ namespace UnityEngine
             m_components.Add(p_component);
         }
 
-        public bool activeSelf => m_active;
         public bool activeInHierarchy => m_active && (m_parent == null || m_parent.activeInHierarchy);
 
         public void SetActive(bool p_value)
@@ -164,11 +163,7 @@ namespace UnityEngine
         internal int m_frame;
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_seconds;
         public WaitForSeconds(float p_seconds)
