@@ -176,6 +176,7 @@ public static partial class Game
     {
         Tool("Hammer", EquipmentType.Hammer, 3);
         Tool("Wrench", EquipmentType.Wrench, 7);
+        Tool("Pliers", EquipmentType.Pliers, 9);
         Job(new[] { Room("Hall", 0), Room("Kitchen", 10) },
             new[] { Goal("Door", "Fix the door", EquipmentType.Hammer, 5, 4, 2), Goal("Pipe", "Tighten the pipe", EquipmentType.Wrench, 13, 4, 2), Goal("Lamp", "Fix the lamp", EquipmentType.None, 17, 4, 2) },
             new MonsterTimer[] { null, null, Event<MonsterDisableMovement>("Worker stops") }, new MonsterTimer[0], new MonsterTimer[0], Make("Monster", 19, 7));
