@@ -47,6 +47,12 @@ public class AudioManager : MonoBehaviour
         }
     }
     private void Awake() {
+        // A scene copy woken after the persistent one exists goes, so only one manager plays.
+        if (s_instance != null && s_instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         PlayBGM();
         // Once registered here and kept across scene loads, later Instance calls reuse this object
         // rather than loading the prefab again.

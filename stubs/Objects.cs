@@ -24,6 +24,7 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static T Instantiate<T>(T p_original) where T : Object => Engine.Instantiate(p_original);
+        public static void Destroy(Object p_gameObject) => Engine.DestroyTree((GameObject)p_gameObject);
 
         public static void DontDestroyOnLoad(Object p_target)
         {

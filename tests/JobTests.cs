@@ -207,6 +207,7 @@ public class JobTests : Play
     public void OneMusicManagerFadesTracksAndPicksAmongClips()
     {
         AudioManager manager = AudioManager.Instance;
+        Assert.True(Object.Instantiate(Resources.Load<AudioManager>("Manager/AudioManager")) == null);
         Load(2);
         Assert.Same(manager, AudioManager.Instance);
         Do("wait 31");
