@@ -17,6 +17,8 @@ public class AudioManager : MonoBehaviour
     /// both last 0.5 s.
     /// </summary>
     const float FADE_DURATION = 0.5f;
+    // The latest fade started on each source; an older fade on it stops where it is.
+    private readonly Dictionary<AudioSource, int> m_lastFades = new Dictionary<AudioSource, int>();
     // sfx
     [SerializeField] private AudioSource[] m_footsteps;
     [SerializeField] private AudioSource m_minigameTrigger;
@@ -177,6 +179,8 @@ public class AudioManager : MonoBehaviour
     {
         // A fade that starts from silence starts playback first. A fade to silence stops the
         // source afterwards, so the next fade-in starts the clip from the beginning.
+        // A fade that a later one on the same source has replaced ends at once and sets nothing more.
+        int fade = m_lastFades[p_source] = m_lastFades.TryGetValue(p_source, out int last) ? last + 1 : 1;
         if (p_start == 0)
         {
             p_source.Play();
@@ -186,6 +190,10 @@ public class AudioManager : MonoBehaviour
         {
             p_source.volume = Mathf.Lerp(p_start, p_target, progress);
             yield return null;
+            if (m_lastFades[p_source] != fade)
+            {
+                yield break;
+            }
         }
         // The loop ends before progress reaches 1, so the exact target is set here.
         p_source.volume = p_target;

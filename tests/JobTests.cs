@@ -216,6 +216,12 @@ public class JobTests : Play
         Do("wait 31");
         Assert.Equal(0.4f, Get<AudioSource>("Evil music").volume, 3);
         manager.StopEvilBGM();
+        Do("wait 10");
+        manager.PlayEvilBGM();
+        Do("wait 31");
+        Assert.Equal(0.4f, Get<AudioSource>("Evil music").volume, 3);
+        Assert.True(Get<AudioSource>("Evil music").isPlaying);
+        manager.StopEvilBGM();
         Do("wait 31");
         Assert.False(Get<AudioSource>("Evil music").isPlaying);
         for (int i = 0; i < 20; i++)
