@@ -21,7 +21,7 @@ public class MinigameUI : MonoBehaviour
     private float barStart = 28;
     private float barEnd = 341;
 
-    private float tempcursor = 0;
+    private float cursorAngle = 0;
     private float cursor = 0;
 
 
@@ -59,9 +59,9 @@ public class MinigameUI : MonoBehaviour
         {
             // Advances one degree per frame at 60 fps, scaled by frame time, so one full sine
             // swing takes about 6 s.
-            tempcursor += 1f * Mathf.Deg2Rad * Time.deltaTime * 60f;
+            cursorAngle += 1f * Mathf.Deg2Rad * Time.deltaTime * 60f;
 
-            cursor = Mathf.Sin(tempcursor);
+            cursor = Mathf.Sin(cursorAngle);
             Vector2 pos = m_indicator.anchoredPosition;
             // center is the half-width of the bar: (341 - 28) / 2 = 156.5, so the sine maps onto
             // the range 28..341.

@@ -146,11 +146,11 @@ public class PlayerRepair : MonoBehaviour {
                 break;
             }
 
-            float temp = m_activeRepair.Repair( Time.deltaTime );
+            float progress = m_activeRepair.Repair( Time.deltaTime );
 
             for ( int i = 0; i < doneMinigame.Length; i++ ) {
                 if ( doneMinigame[ i ] == false ) {
-                    if ( temp < thresholdMinigame[ i ] ) {
+                    if ( progress < thresholdMinigame[ i ] ) {
                         break;
                     } else {
                         MinigameUI.Instance.StartMinigame( );

@@ -9,7 +9,7 @@ public class ProgressBarUI : MonoBehaviour {
     [SerializeField]
     private float m_maximumSize;
 
-    float temp;
+    float currentSize;
     float target;
 
 
@@ -26,8 +26,8 @@ public class ProgressBarUI : MonoBehaviour {
     }
     private void Update ( ) {
         // The width closes 10% of the remaining gap each frame.
-        temp = Mathf.Lerp( temp , target , 0.1f );
-        m_progressBar.sizeDelta = new Vector2( temp , m_progressBar.sizeDelta.y );
+        currentSize = Mathf.Lerp( currentSize , target , 0.1f );
+        m_progressBar.sizeDelta = new Vector2( currentSize , m_progressBar.sizeDelta.y );
 
 
         myScale = Mathf.Lerp( myScale , 1 , 0.15f );
