@@ -194,9 +194,7 @@ public class MinigameUI : MonoBehaviour
     //Scale Functions
     void Pulse()
     {
-        Vector3 targetScale = m_Container.localScale;
-        targetScale *= 1.25f;
-        m_Container.localScale = targetScale;
+        m_Container.localScale *= 1.25f;
     }
 
     private void OnDestroy()

@@ -31,8 +31,7 @@ public class ProgressBarUI : MonoBehaviour {
 
 
         myScale = Mathf.Lerp( myScale , 1 , 0.15f );
-        Vector2 scale = new Vector2 ( myScale , myScale);
-        this.transform.localScale = scale;
+        this.transform.localScale = new Vector2 ( myScale , myScale);
 
     }
 
